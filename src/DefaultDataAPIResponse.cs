@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class DefaultDataAPIResponse : APIResponse
+{
+	public List<BankData> listBank = new List<BankData>();
+	public DefaultParamData defaultData;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+
+public class GameHistoryAPIResponse : APIResponse
+{
+	public List<HistoryData> listHistory = new List<HistoryData>();
+}
