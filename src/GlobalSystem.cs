@@ -358,7 +358,7 @@ public class GlobalSystem : MonoBehaviour
         DataUtility.SaveSettingEffect(StaticData.isEffectOff);
     }
 
-    public void UpdateHUD(HUDData hud)
+    public void UpdateHUD(UpperHUD hud)
     {
         if (StaticData.playerData != null)
         {

@@ -585,7 +585,7 @@ public class QQGameplaySystem : MonoBehaviour {
 		if(firstJoin){
 			for(int c=0; c<StaticData.cardCount; c++){
 				for(int p=0; p<listPlayerHand.Count; p++){ 
-					AduQSystem.instance.SetCard(p, c, AduQSystem.instance.cardBackDefault);
+					AduQSystem.instance.SetCard(p, c, AduQSystem.instance.cardBackDefault, false);
 				}
 			}
 			RevealAllCard(playerIndex, cardIndex);
