@@ -38,6 +38,7 @@ public class AduQLobbySystem : MonoBehaviour {
 
         this.InitHUD();
         this.CreateGameSelection();
+        this.GetListEvent();
 
         //Extension
         SceneUtility.ClearAllScene();
@@ -211,6 +212,7 @@ public class AduQLobbySystem : MonoBehaviour {
         apiRequest.apiName = "event.php";
         apiRequest.callback = this.GetListEventCallBack;
         apiRequest.parser = this.GetListEventResponseParser;
+        StartCoroutine(CoreAPI.instance.SendRequestToServer(apiRequest));
     }
 
     private void GetListEventCallBack(APIResponse response) {

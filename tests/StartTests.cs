@@ -13,7 +13,7 @@ public class StartTests
     {
         using (Game game = new Game())
         {
-            Assert.Equal(4, StaticData.listGame.Count);
+            Assert.Equal(5, StaticData.listGame.Count);
             Assert.Equal(4, StaticData.listDefaultAvatar.Count);
             Assert.Equal(3, StaticData.listBank.Count);
             Assert.Empty(game.Exceptions);

@@ -93,7 +93,8 @@ const zones = [
   { zoneId: 1, zoneName: 'AduQ', zoneCode: 'aduq', variantId: VARIANT.QQ, isBandar: 0, seats: 9, cards: 2 },
   { zoneId: 2, zoneName: 'BandarQ', zoneCode: 'bandarq', variantId: VARIANT.QQ, isBandar: 1, seats: 9, cards: 2 },
   { zoneId: 3, zoneName: 'Adu Dadu', zoneCode: 'adudadu', variantId: VARIANT.DICE, isBandar: 0, seats: 8, cards: 2 },
-  { zoneId: 4, zoneName: 'SaKong', zoneCode: 'sakong', variantId: VARIANT.SAKONG, isBandar: 0, seats: 6, cards: 3 }
+  { zoneId: 4, zoneName: 'SaKong', zoneCode: 'sakong', variantId: VARIANT.SAKONG, isBandar: 0, seats: 6, cards: 3 },
+  { zoneId: 5, zoneName: 'AduQ VIP', zoneCode: 'aduqvip', variantId: VARIANT.QQ, isBandar: 0, seats: 9, cards: 2 }
 ];
 const tables = new Map();
 let nextTableId = 1;
