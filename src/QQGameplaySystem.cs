@@ -256,7 +256,7 @@ public class QQGameplaySystem : MonoBehaviour {
 		}
 		if(gameData.tableState == EnumData.TableState.DealingCardEnd){
 			SetCardBack(false);
-			RevealAllCard(8, StaticData.cardCount - 1);
+			RevealAllCard(listPlayerHand.Count - 1, StaticData.cardCount - 1);
 		}
 
 		//Hide card

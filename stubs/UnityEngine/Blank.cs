@@ -27,7 +27,8 @@ namespace UnityEngine
 
         static bool IsPlain(Type t)
         {
-            return t.IsClass && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t)
+                && t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         internal static void Fill(Component c)
