@@ -1,17 +1,10 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// A bank account; an empty account number means the player has none yet.
-/// </summary>
 public class BankAccountData
 {
-    public string bankName = string.Empty;
-    public string accountNumber = string.Empty;
-    public string accountHolderName = string.Empty;
-
-    public BankAccountData()
-    {
-    }
+    public string bankName;
+    public string accountNumber;
+    public string accountHolderName;
 
     public BankAccountData(Dictionary<string, object> rawData)
     {

@@ -28,7 +28,7 @@ public class BankAccountPopUp : MonoBehaviour
     public void ShowPopUp()
     {
         BankAccountData data = StaticData.playerBankAccount;
-        bool hasAccount = !string.IsNullOrEmpty(data.accountNumber);
+        bool hasAccount = data != null;
 
         popUp.SetActive(true);
         account.SetActive(hasAccount);

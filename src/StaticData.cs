@@ -45,8 +45,8 @@ public static class StaticData
     public static List<AduQServerData> listServer = new List<AduQServerData>();
     public static bool isAuthenticated;
     public static bool isLoggedInOnce;
-    public static BankAccountData playerBankAccount = new BankAccountData();
-    public static BankAccountData aduqBankAccount = new BankAccountData();
+    public static BankAccountData playerBankAccount;
+    public static BankAccountData aduqBankAccount;
 
     // SETTING
     public static bool isBGMMute;

@@ -130,6 +130,12 @@ public sealed class Game : IDisposable
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
     }
 
+    /// <summary>Stops the server's process answering anything, or lets it go on.</summary>
+    public void PauseServer(bool isPaused)
+    {
+        Process.Start("kill", (isPaused ? "-STOP " : "-CONT ") + server.Id).WaitForExit();
+    }
+
     public void StopServer()
     {
         server.Kill();

@@ -4,8 +4,9 @@
 // promo). Settings, all from the environment: ADUQ_SERVER_HOST and ADUQ_SERVER_PORT (where it
 // listens and what the URLs it hands out point at), ADUQ_AES_KEY (the passphrase of the socket
 // payloads' AES key, shared with the client), ADUQ_APP_VERSION (the allowed app version),
-// ADUQ_BET_TIME (seconds of betting), ADUQ_REVEAL_DELAY (milliseconds between two cards shown)
-// and ADUQ_WIN_STAY_TIME (seconds the won chips stay).
+// ADUQ_BET_TIME (seconds of betting), ADUQ_REVEAL_DELAY (milliseconds between two cards shown),
+// ADUQ_WIN_STAY_TIME (seconds the won chips stay) and ADUQ_PING_TIME_LIMIT (seconds a client waits for
+// a keep-alive before it counts the server as lost).
 'use strict';
 const http = require('http');
 const crypto = require('crypto');
@@ -20,7 +21,7 @@ const BET_TIME = Number(process.env.ADUQ_BET_TIME || 10);
 const REVEAL_DELAY = Number(process.env.ADUQ_REVEAL_DELAY || 300);
 const WIN_STAY_TIME = Number(process.env.ADUQ_WIN_STAY_TIME || 4);
 const WAIT_TIME = 3;
-const PING_TIME_LIMIT = 10;
+const PING_TIME_LIMIT = Number(process.env.ADUQ_PING_TIME_LIMIT || 10);
 const FEE_RATE = 0.05;
 const BLANK_PNG = Buffer.from('iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=', 'base64');
 
@@ -394,12 +395,10 @@ const api = {
   axhTransaction(form) {
     return { arrData: auth(form).transactions };
   },
+  // A deposit waits for the transfer to be checked; a withdraw takes the chips at once.
   axhTransactionDeposit(form) {
     const p = auth(form);
-    const amount = money(form);
-    p.chip += amount;
-    p.transactions.push({ type: 1, transactionTime: form.transactionTime || dateTime(new Date()), amount, status: 'APPROVED' });
-    chipChange(p, 'DEPOSIT', amount);
+    p.transactions.push({ type: 1, transactionTime: form.transactionTime || dateTime(new Date()), amount: money(form), status: 'PENDING' });
     return {};
   },
   axhTransactionWithdraw(form) {
@@ -407,7 +406,7 @@ const api = {
     const amount = money(form);
     if (amount > p.chip) throw new Refused('YOUR CHIPS ARE NOT ENOUGH');
     p.chip -= amount;
-    p.transactions.push({ type: 2, transactionTime: dateTime(new Date()), amount, status: 'APPROVED' });
+    p.transactions.push({ type: 2, transactionTime: dateTime(new Date()), amount, status: 'PENDING' });
     chipChange(p, 'WITHDRAW', -amount);
     return {};
   },
