@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Hands out the emoticon and gift art by keyword. Every keyword plays the one emoticon effect
-/// prefab; sprites are made once per keyword.
+/// Hands out the art by keyword: every emoticon and gift plays the one emoticon effect prefab, and
+/// a sprite is made once per keyword, named after it.
 /// </summary>
 public class AssetManager
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The card and dice faces by id, each made once and named after its id.
+/// The card and dice faces by id: the dominoes 0-27, the dice 1-6 and the deck 1-52.
 /// </summary>
 public class CardSpriteUtility
 {
@@ -25,17 +25,14 @@ public class CardSpriteUtility
     public void InitData()
     {
         dictCard.Clear();
+        for (int i = 0; i <= 52; i++)
+        {
+            dictCard[i.ToString()] = AssetManager.instance.LoadSprite(i.ToString());
+        }
     }
 
     public Sprite LoadCardSprite(string cardId)
     {
-        Sprite sprite;
-        if (!dictCard.TryGetValue(cardId, out sprite))
-        {
-            sprite = Sprite.Create(new Texture2D(72, 100), new Rect(0, 0, 72, 100), new Vector2(0.5f, 0.5f));
-            sprite.name = cardId;
-            dictCard[cardId] = sprite;
-        }
-        return sprite;
+        return dictCard[cardId];
     }
 }

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The lobby's game icons by zone code, each made once and named after its code.
+/// The lobby's game icons by zone code.
 /// </summary>
 public class LobbyGameIconManager
 {
@@ -20,17 +19,8 @@ public class LobbyGameIconManager
         }
     }
 
-    Dictionary<string, Sprite> dictIcon = new Dictionary<string, Sprite>();
-
     public Sprite GetGameIcon(string zoneCode)
     {
-        Sprite sprite;
-        if (!dictIcon.TryGetValue(zoneCode, out sprite))
-        {
-            sprite = Sprite.Create(new Texture2D(256, 256), new Rect(0, 0, 256, 256), new Vector2(0.5f, 0.5f));
-            sprite.name = zoneCode;
-            dictIcon[zoneCode] = sprite;
-        }
-        return sprite;
+        return AssetManager.instance.LoadSprite(zoneCode);
     }
 }

@@ -18,28 +18,23 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     /// <summary>Holds Euler angles only: the scripts copy rotations and never compose them.</summary>
     public struct Quaternion
     {
         public Vector3 eulerAngles;
-        public static Quaternion identity { get { return new Quaternion(); } }
         public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
     }
 
@@ -49,7 +44,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
     }
 
     public struct Rect
@@ -72,7 +66,6 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }
 
     public static class Time
@@ -101,12 +94,11 @@ namespace UnityEngine
         /// <summary>Where the log goes; the player prints it to standard error.</summary>
         public static Action<string> output = line => Console.Error.WriteLine(line);
         public static void Log(object message) { output(message?.ToString() ?? "Null"); }
-        public static void LogWarning(object message) { output("Warning: " + message); }
         public static void LogError(object message) { output("Error: " + message); }
         public static void LogException(Exception exception, Object context = null) { output("Exception: " + exception); }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
+    public enum RuntimePlatform { IPhonePlayer = 8, LinuxPlayer = 13, WebGLPlayer = 17 }
 
     public static class Application
     {
@@ -135,14 +127,14 @@ namespace UnityEngine
 
     public static class Screen { public static int sleepTimeout { get; set; } }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
     }
 
-    public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
+    public enum TouchScreenKeyboardType { NumberPad = 4 }
 
     public static class PlayerPrefs
     {
@@ -168,7 +160,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Store(key, value.ToString()); }
         public static bool HasKey(string key) { return Load().ContainsKey(key); }
         public static void DeleteKey(string key) { Store(key, null); }
-        public static void Save() { }
     }
 
     public static class Resources
@@ -184,21 +175,15 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
         public void PlayOneShot(AudioClip sound) { }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name { get { return Engine.loadedScene; } } }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static Scene GetActiveScene() { return new Scene(); }
     }
 }

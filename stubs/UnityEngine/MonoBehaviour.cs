@@ -14,14 +14,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -45,9 +37,7 @@ namespace UnityEngine
             {
                 case null: return Time.frameCount >= resumeFrame;
                 case WaitForSeconds _: return Time.time >= resumeTime;
-                case Coroutine c: return c.done;
                 case WWW w: return w.isDone;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return Time.frameCount >= resumeFrame;
             }
         }
@@ -67,7 +57,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+                if (y is IEnumerator nested)
                 {
                     stack.Push(nested);
                     waitingOn = null;
@@ -113,7 +103,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.done = true;
             coroutines.RemoveAll(c => c.done);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
@@ -123,8 +112,6 @@ namespace UnityEngine
             timers.Add(new Engine.Timer { methodName = methodName, due = Time.time + time, repeatRate = repeatRate });
         }
 
-        public void CancelInvoke() { timers.Clear(); }
         public void CancelInvoke(string methodName) { timers.RemoveAll(t => t.methodName == methodName); }
-        public bool IsInvoking(string methodName) { return timers.Exists(t => t.methodName == methodName); }
     }
 }

@@ -43,8 +43,6 @@ namespace UnityEngine
         internal bool keep;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -57,7 +55,6 @@ namespace UnityEngine
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
@@ -121,7 +118,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -148,7 +144,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return parentValue; } set { SetParent(value); } }
+        public Transform parent { get { return parentValue; } }
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
@@ -179,8 +175,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
             if (was != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !was);
         }
-
-        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {

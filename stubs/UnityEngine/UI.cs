@@ -60,7 +60,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard = 0, IntegerNumber = 2 }
+        public enum ContentType { Standard = 0 }
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
         [SerializeField] string m_Text = string.Empty;
@@ -74,10 +74,8 @@ namespace UnityEngine.UI
 
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content;
         public float verticalNormalizedPosition;
         public float horizontalNormalizedPosition;
-        public Vector2 velocity;
     }
 }
 
@@ -96,7 +94,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
+    public enum EventTriggerType { PointerExit = 1, PointerDown = 2, PointerUp = 3 }
 
     public class BaseEventData { }
 

@@ -1,5 +1,5 @@
 // Stand-in for the CasinoMiniJSON package: JSON text to Dictionary<string, object>, List<object>,
-// long, double, string, bool and null, and back; the parsing is System.Text.Json's.
+// long, double, string, bool and null; the parsing is System.Text.Json's.
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -38,6 +38,5 @@ namespace CasinoMiniJSON
             }
         }
 
-        public static string Serialize(object obj) { return JsonSerializer.Serialize(obj); }
     }
 }
