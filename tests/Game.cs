@@ -104,6 +104,13 @@ public sealed class Game : IDisposable
         Until(() => Screen.Contains(text), seconds);
     }
 
+    /// <summary>The active texts whose object's path ends with the suffix, in hierarchy order.</summary>
+    public static string[] Texts(string pathSuffix)
+    {
+        return GamePlayer.Objects().Where(o => o.Item1.EndsWith(pathSuffix) && o.Item2.activeInHierarchy)
+            .Select(o => o.Item2.GetComponent<Text>().text).ToArray();
+    }
+
     public T Find<T>(string name) where T : Component
     {
         return GamePlayer.Find<T>(name);

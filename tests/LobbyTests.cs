@@ -8,8 +8,7 @@ public class LobbyTests
 {
     static string[] TableNames()
     {
-        return GamePlayer.Objects().Where(o => o.Item1.EndsWith("/txtTableID") && o.Item2.activeInHierarchy)
-            .Select(o => o.Item2.GetComponent<Text>().text).ToArray();
+        return Game.Texts("/txtTableID");
     }
 
     [Fact]

@@ -5,18 +5,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
 {
-    static string[] MailTitles(Game game)
-    {
-        return GamePlayer.Objects().Where(o => o.Item1.EndsWith("Mail(Clone)/txtTitle") && o.Item2.activeInHierarchy)
-            .Select(o => o.Item2.GetComponent<Text>().text).ToArray();
-    }
-
     [Fact]
     public void MailReadsDeletesWritesAndDeletesAll()
     {
@@ -25,14 +20,14 @@ public class MenuTests
             game.Login();
             game.Do("click HUDManager.BtnMail");
             game.UntilScene("Mail AduQ");
-            game.Until(() => MailTitles(game).Length == 2);
+            game.Until(() => Game.Texts("Mail(Clone)/txtTitle").Length == 2);
             Assert.Equal(1, game.Screen.Split("unreadStatus/label: NEW").Length - 1);
 
             game.Do("click AduQMail#1.BtnRead");
             Assert.Contains("txtMailContent: Your weekly bonus has arrived.", game.Screen);
             game.Until(() => !game.Screen.Contains("label: NEW"));
             game.Do("click AduQMailPopUp.BtnOpenMailDelete");
-            game.Until(() => MailTitles(game).SequenceEqual(new[] { "WELCOME" }));
+            game.Until(() => Game.Texts("Mail(Clone)/txtTitle").SequenceEqual(new[] { "WELCOME" }));
 
             game.Do("click AduQMailSystem.BtnSendMessage\nclick AduQMailPopUp.BtnWriteMailSend");
             Assert.Contains("ALL FIELD MUST BE FILLED", game.Screen);
@@ -40,7 +35,7 @@ public class MenuTests
                 + "click AduQMailPopUp.BtnWriteMailSend");
             game.Until(() => !game.Screen.Contains("inputFieldMailTitle"));
             game.Do("click AduQMailSystem.BtnOutbox");
-            game.Until(() => MailTitles(game).SequenceEqual(new[] { "Deposit" }));
+            game.Until(() => Game.Texts("Mail(Clone)/txtTitle").SequenceEqual(new[] { "Deposit" }));
 
             game.Do("click AduQMailSystem.BtnDeleteAll\nclick AduQMailPopUp.BtnDeleteAllMailYes");
             game.UntilShown("NO MAIL");
@@ -196,7 +191,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void AnExpiredSessionShowsTheSessionPopUpAndReturnsToLogin()
+    public async Task AnExpiredSessionShowsTheSessionPopUpAndReturnsToLogin()
     {
         using (Game game = new Game())
         {
@@ -206,10 +201,10 @@ public class MenuTests
             game.Until(() => game.Screen.Contains("txtTableID"));
             using (HttpClient client = new HttpClient())
             {
-                client.PostAsync("http://localhost:" + game.Port + "/axhLogin.php", new FormUrlEncodedContent(new Dictionary<string, string>
+                (await client.PostAsync("http://localhost:" + game.Port + "/axhLogin.php", new FormUrlEncodedContent(new Dictionary<string, string>
                 {
                     ["userId"] = "player1", ["password"] = GameSecurity.GetMd5Hash("secret1")
-                })).Result.EnsureSuccessStatusCode();
+                }))).EnsureSuccessStatusCode();
             }
             game.Do("click AduQTable#0.BtnJoin");
             game.UntilScene("Login AduQ");

@@ -14,9 +14,8 @@ public class TableTests
         game.Login();
         game.Do("click AduQGame#" + zone + ".BtnGame");
         game.UntilScene("Table Selection AduQ");
-        game.Until(() => GamePlayer.Objects().Any(o => o.Item1.EndsWith("txtTableID") && o.Item2.GetComponent<Text>().text == table));
-        int row = GamePlayer.Objects().Where(o => o.Item1.EndsWith("txtTableID") && o.Item2.activeInHierarchy)
-            .Select(o => o.Item2.GetComponent<Text>().text).ToList().IndexOf(table);
+        game.Until(() => Game.Texts("/txtTableID").Contains(table));
+        int row = System.Array.IndexOf(Game.Texts("/txtTableID"), table);
         game.Do("click AduQTable#" + row + ".BtnJoin");
         game.UntilScene(StaticData.selectedZoneData.gameType == EnumData.GameVariantType.Dice ? "InGame Adu Dadu"
             : StaticData.selectedZoneData.gameType == EnumData.GameVariantType.SaKong ? "InGame SaKong" : "InGame AduQ", 15);
