@@ -7,8 +7,8 @@ using System.IO;
 using CasinoMiniJSON;
 
 /// <summary>
-/// Posts API requests to the game server and downloads pictures. Every request carries the session
-/// and the client's platform; a reply with an "errorMessage" is a refused request.
+/// Posts API requests to the game server and downloads pictures. Every request carries the session;
+/// a reply with an "errorMessage" is a refused request.
 /// </summary>
 public class CoreAPI
 {
@@ -25,9 +25,6 @@ public class CoreAPI
     public IEnumerator SendRequestToServer(APIRequest request)
     {
         request.AddData("sessionId", StaticData.sessionId);
-        request.AddData("agentCode", StaticData.agentCode);
-        request.AddData("platformId", NetworkUtility.GetPlatformId().ToString());
-        request.AddData("media", NetworkUtility.GetMedia());
 
         WWW www = new WWW(NetworkConfig.apiUrl + request.apiName, request.formData);
         yield return www;
