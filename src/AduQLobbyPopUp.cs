@@ -66,8 +66,9 @@ public class AduQLobbyPopUp : MonoBehaviour
 	//EVENT
 	public void ShowEventPopUp()
 	{
-		// Thumbnails are appended on every open without clearing listEventThumbnail, so repeated
-		// opens add duplicates.
+		// The thumbnails of an earlier open are removed first, so repeated opens show each event once.
+		popupEvent.listEventThumbnail.ForEach(x => Destroy(x.gameObject));
+		popupEvent.listEventThumbnail.Clear();
 		int count = StaticData.listEvent.Count;
 		eventPopUp.SetActive(true);
 		SetOverlay(true);

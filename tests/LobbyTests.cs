@@ -23,6 +23,8 @@ public class LobbyTests
             game.Until(() => StaticData.listEvent.Count == 2);
             game.Do("click AduQLobbySystem.BtnEvent");
             Assert.Contains("txtEventDescription: WEEKEND DOUBLE BONUS", game.Screen);
+            game.Do("key Escape\nclick AduQLobbySystem.BtnEvent");
+            Assert.Equal(2, GamePlayer.Objects().Count(o => o.Item1.EndsWith("/Event(Clone)")));
             game.Do("key Escape");
             Assert.DoesNotContain("txtEventDescription", game.Screen);
 
