@@ -14,8 +14,7 @@ namespace UnityEngine
         const int MaxDepth = 6;
         static readonly Dictionary<Component, int> depth = new Dictionary<Component, int>();
 
-        /// <summary>Public fields and [SerializeField] ones, as the inspector shows them. Art (sprites,
-        /// textures, audio clips) is left empty: the scripts get no art from the scene.</summary>
+        /// <summary>Public fields and [SerializeField] ones, as the inspector shows them.</summary>
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -53,6 +52,8 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A blank object of the field's type, on a child object named after the field. Art
+        /// (sprites, textures, audio clips) is left empty: the scripts get no art from the scene.</summary>
         static object Create(Type t, string name, GameObject owner, int d)
         {
             if (t == typeof(string)) return string.Empty;
