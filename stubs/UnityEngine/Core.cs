@@ -138,20 +138,25 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static string File { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+        static string loadedFile;
+        static Dictionary<string, string> prefs;
 
+        /// <summary>The prefs of the file in persistentDataPath, read once.</summary>
         static Dictionary<string, string> Load()
         {
-            return System.IO.File.Exists(File)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File))
-                : new Dictionary<string, string>();
+            string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+            if (file != loadedFile)
+            {
+                loadedFile = file;
+                prefs = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+            }
+            return prefs;
         }
 
         static void Store(string key, string value)
         {
-            Dictionary<string, string> prefs = Load();
-            if (value == null) prefs.Remove(key); else prefs[key] = value;
-            System.IO.File.WriteAllText(File, JsonSerializer.Serialize(prefs));
+            if (value == null) Load().Remove(key); else Load()[key] = value;
+            File.WriteAllText(loadedFile, JsonSerializer.Serialize(prefs));
         }
 
         public static string GetString(string key, string defaultValue = "") { return Load().TryGetValue(key, out string v) ? v : defaultValue; }
