@@ -268,6 +268,12 @@ function money(form) {
   return amount;
 }
 
+const emot = (id, name, price) => ({ emotId: id, emotName: name, keywordPrefab: `emot_${name}`, keywordIcon: `icon_${name}`, price, showTime: 2 });
+const gift = (id, name, price) => ({ giftId: id, giftName: name, keywordPrefab: `gift_${name}`, keywordIcon: `icon_${name}`, price, showTime: 2 });
+const emotAll = ['smile', 'laugh', 'angry', 'cry', 'cool', 'love'].map((n, i) => emot(i + 1, n, 0));
+const giftAll = ['rose', 'beer', 'cake', 'car', 'ring', 'yacht'].map((n, i) => gift(i + 1, n, (i + 1) * 1000));
+const catalogue = { emotList: { emotTop: emotAll.slice(0, 4), emotAll }, giftList: { giftTop: giftAll.slice(0, 4), giftAll } };
+
 let captchaSeq = 0;
 const captchas = new Map();
 
@@ -410,13 +416,7 @@ const api = {
     chipChange(p, 'WITHDRAW', -amount);
     return {};
   },
-  emotGift() {
-    const emot = (id, name, price) => ({ emotId: id, emotName: name, keywordPrefab: `emot_${name}`, keywordIcon: `icon_${name}`, price, showTime: 2 });
-    const gift = (id, name, price) => ({ giftId: id, giftName: name, keywordPrefab: `gift_${name}`, keywordIcon: `icon_${name}`, price, showTime: 2 });
-    const emotAll = ['smile', 'laugh', 'angry', 'cry', 'cool', 'love'].map((n, i) => emot(i + 1, n, 0));
-    const giftAll = ['rose', 'beer', 'cake', 'car', 'ring', 'yacht'].map((n, i) => gift(i + 1, n, (i + 1) * 1000));
-    return { emotList: { emotTop: emotAll.slice(0, 4), emotAll }, giftList: { giftTop: giftAll.slice(0, 4), giftAll } };
-  },
+  emotGift: () => catalogue,
   event: () => ({ eventList: [
     { eventId: 1, eventThumb: image('event1-thumb'), eventImage: image('event1'), eventUrl: BASE_URL + 'event/1', eventDesc: 'WEEKEND DOUBLE BONUS' },
     { eventId: 2, eventThumb: image('event2-thumb'), eventImage: image('event2'), eventUrl: BASE_URL + 'event/2', eventDesc: 'INVITE A FRIEND, GET 50.000 CHIPS' }
@@ -663,9 +663,7 @@ io.on('connection', socket => {
   on('qq send chat', (data, p, t) => t && emitSecret(io.to(room(t)), 'qq send chat success',
     { gameId: t.gameId, playerIndex: Number(data.playerIndex), chatMessage: data.chatMessage }));
   on('qq send emoticon', (data, p, t) => {
-    const catalogue = api.emotGift();
-    const list = data.emoticonType === '2' ? catalogue.giftList.giftAll.map(g => ({ id: g.giftId, price: g.price })) : catalogue.emotList.emotAll.map(e => ({ id: e.emotId, price: e.price }));
-    const item = list.find(x => String(x.id) === data.emoticonId);
+    const item = data.emoticonType === '2' ? giftAll.find(g => String(g.giftId) === data.emoticonId) : emotAll.find(e => String(e.emotId) === data.emoticonId);
     if (!t || !item || item.price > p.chip) return;
     p.chip -= item.price;
     emitSecret(io.to(room(t)), 'qq send emoticon success', { gameId: t.gameId, fromPlayerId: Number(data.fromPlayerId),
