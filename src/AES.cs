@@ -16,7 +16,7 @@ public static class AES
         get
         {
             string passphrase = Environment.GetEnvironmentVariable("ADUQ_AES_KEY");
-            return SHA256.HashData(Encoding.UTF8.GetBytes(string.IsNullOrEmpty(passphrase) ? defaultPassphrase : passphrase));
+            return SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(string.IsNullOrEmpty(passphrase) ? defaultPassphrase : passphrase));
         }
     }
 
@@ -26,7 +26,8 @@ public static class AES
         {
             aes.Key = Key;
             aes.GenerateIV();
-            byte[] cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(plainText ?? string.Empty), aes.IV);
+            byte[] plain = Encoding.UTF8.GetBytes(plainText ?? string.Empty);
+            byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
             byte[] result = new byte[aes.IV.Length + cipher.Length];
             aes.IV.CopyTo(result, 0);
             cipher.CopyTo(result, aes.IV.Length);
@@ -39,8 +40,11 @@ public static class AES
         byte[] data = Convert.FromBase64String(cipherText);
         using (Aes aes = Aes.Create())
         {
+            byte[] iv = new byte[16];
+            Array.Copy(data, iv, iv.Length);
             aes.Key = Key;
-            return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
+            aes.IV = iv;
+            return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, iv.Length, data.Length - iv.Length));
         }
     }
 }

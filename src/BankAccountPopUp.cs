@@ -85,20 +85,10 @@ public class BankAccountPopUp : MonoBehaviour
     // BUTTONS
     public void BtnNextBank()
     {
-        MoveBank(1);
-    }
-
-    public void BtnPreviousBank()
-    {
-        MoveBank(-1);
-    }
-
-    void MoveBank(int step)
-    {
         int count = StaticData.listBank.Count;
         if (count > 0)
         {
-            bankIdx = (bankIdx + step + count) % count;
+            bankIdx = (bankIdx + 1) % count;
             ShowBank();
         }
     }

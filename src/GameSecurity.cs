@@ -8,7 +8,7 @@ public static class GameSecurity
     /// </summary>
     public static string GetMd5Hash(string input)
     {
-        byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(input));
+        byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(input));
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < hash.Length; i++)
         {

@@ -67,11 +67,6 @@ public class RegistrationFormSystem : MonoBehaviour
         }
     }
 
-    public void BtnRefreshCaptcha()
-    {
-        RequestCaptcha();
-    }
-
     public void BtnRegister()
     {
         if (captchaData == null || string.IsNullOrEmpty(inputFieldUsername.text) || string.IsNullOrEmpty(inputFieldPassword.text)
