@@ -115,7 +115,7 @@ public sealed class GamePlayer
         throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
     }
 
-    /// <summary>Types the text into the field, a character at a time through its validation.</summary>
+    /// <summary>Types the text into the field, a character at a time through its validation, then ends the edit.</summary>
     void Type(string name, string text)
     {
         InputField field = Find<InputField>(name);
@@ -125,6 +125,7 @@ public sealed class GamePlayer
             char added = field.onValidateInput == null ? c : field.onValidateInput(field.text, field.text.Length, c);
             if (added != '\0') field.text += added;
         }
+        field.onEndEdit.Invoke(field.text);
     }
 
     /// <summary>Calls Component[#i].Method with the argument, as a button's onClick would.</summary>

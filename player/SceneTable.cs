@@ -1,7 +1,8 @@
 // The player's scene table, in place of Unity's scene files: for each scene, its root components,
 // what each prefab field instantiates, the panels that start hidden (with what they hold), the list
-// sizes the code indexes and the toggles' listeners. Every other inspector field is left to the
-// engine, which fills it with a blank object of its type; art is blank placeholders.
+// sizes the code indexes and the listeners of the toggles, sliders and input fields. Every other
+// inspector field is left to the engine, which fills it with a blank object of its type; art is
+// blank placeholders.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -381,8 +382,16 @@ public static class SceneTable
         popUp.txtConfirmationExit = Add<Text>(popUp.exitTable, "txtConfirmationExit");
         popUp.runningOutChips = Panel(popUp, "runningOutChips");
         popUp.txtConfirmationRunningOutChips = Add<Text>(popUp.runningOutChips, "txtConfirmationRunningOutChips");
-        popUp.buyInNormal = Add<AduQInGameBuyInPopup>(popUp, "buyInNormal", false);
-        popUp.buyInBandar = Add<AduQInGameBuyInBandarPopup>(popUp, "buyInBandar", false);
+        AduQInGameBuyInPopup buyIn = popUp.buyInNormal = Add<AduQInGameBuyInPopup>(popUp, "buyInNormal", false);
+        buyIn.inputField = Add<InputField>(buyIn, "inputField");
+        buyIn.inputField.onEndEdit.AddListener(text => buyIn.UpdateSlider());
+        buyIn.slider = Add<Slider>(buyIn, "slider");
+        buyIn.slider.onValueChanged.AddListener(value => buyIn.UpdateInputField());
+        AduQInGameBuyInBandarPopup buyInBandar = popUp.buyInBandar = Add<AduQInGameBuyInBandarPopup>(popUp, "buyInBandar", false);
+        buyInBandar.inputField = Add<InputField>(buyInBandar, "inputField");
+        buyInBandar.inputField.onEndEdit.AddListener(text => buyInBandar.UpdateSlider());
+        buyInBandar.slider = Add<Slider>(buyInBandar, "slider");
+        buyInBandar.slider.onValueChanged.AddListener(value => buyInBandar.UpdateInputField());
         popUp.history = Add<HistoryPopUp>(popUp, "history", false);
         popUp.history.prefabHistoryDetail = Prefab<HistoryDetail>("History Detail", detail =>
         {
@@ -405,7 +414,9 @@ public static class SceneTable
         popUp.profilePicture = Add<Image>(popUp.profile, "profilePicture");
         popUp.txtProfileID = Add<Text>(popUp.profile, "txtProfileID");
         popUp.txtProfileName = Add<Text>(popUp.profile, "txtProfileName");
-        popUp.stakesBandar = Add<BandarQBetSystem>(popUp, "stakesBandar", false);
+        BandarQBetSystem stakes = popUp.stakesBandar = Add<BandarQBetSystem>(popUp, "stakesBandar", false);
+        stakes.sliderStakes = Add<Slider>(stakes, "sliderStakes");
+        stakes.sliderStakes.onValueChanged.AddListener(value => stakes.UpdateSlider());
         foreach (int stake in new[] { 1000, 5000, 10000, 50000 })
         {
             popUp.stakesBandar.listStakes.Add(new StakesSprite { stakeValue = stake });
@@ -521,10 +532,12 @@ public static class SceneTable
         shop.inputFieldMonth = Add<InputField>(shop.deposit, "inputFieldMonth");
         shop.inputFieldYear = Add<InputField>(shop.deposit, "inputFieldYear");
         shop.inputFieldDepositAmount = Add<InputField>(shop.deposit, "inputFieldDepositAmount");
+        shop.inputFieldDepositAmount.onEndEdit.AddListener(text => shop.SetDeposit());
         shop.parentDepositHistory = Obj(shop.deposit, "parentDepositHistory").transform;
         shop.withdraw = Panel(shop, "withdraw");
         shop.txtBalance = Add<Text>(shop.withdraw, "txtBalance");
         shop.inputFieldWithdrawAmount = Add<InputField>(shop.withdraw, "inputFieldWithdrawAmount");
+        shop.inputFieldWithdrawAmount.onEndEdit.AddListener(text => shop.SetWithdraw());
         shop.parentWithdrawHistory = Obj(shop.withdraw, "parentWithdrawHistory").transform;
         shop.prefabDepositWithdrawHistory = Prefab<DepositWithdrawHistory>("Transaction", row =>
         {

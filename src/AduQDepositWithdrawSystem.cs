@@ -171,17 +171,17 @@ public class AduQDepositWithdrawSystem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Rewrites the typed amount in chip format. int.Parse throws on an empty field, and on text
-    /// that already holds '.' separators, so the handler must run only on fresh digits.
+    /// Rewrites the typed amount in chip format, read without its '.' separators; an emptied field
+    /// reads as 0.
     /// </summary>
     public void SetDeposit() {
-        this.inputFieldDepositAmount.placeholder.GetComponent<Text>().text = GlobalUtility.ChipFormatConverter(int.Parse(this.inputFieldDepositAmount.text));
-        this.inputFieldDepositAmount.text = GlobalUtility.ChipFormatConverter(int.Parse(this.inputFieldDepositAmount.text));
+        this.inputFieldDepositAmount.placeholder.GetComponent<Text>().text = GlobalUtility.ChipFormatConverter(int.Parse("0" + this.inputFieldDepositAmount.text.Replace(".", string.Empty)));
+        this.inputFieldDepositAmount.text = GlobalUtility.ChipFormatConverter(int.Parse("0" + this.inputFieldDepositAmount.text.Replace(".", string.Empty)));
     }
 
     public void SetWithdraw() {
-        this.inputFieldWithdrawAmount.placeholder.GetComponent<Text>().text = GlobalUtility.ChipFormatConverter(int.Parse(this.inputFieldWithdrawAmount.text));
-        this.inputFieldWithdrawAmount.text = GlobalUtility.ChipFormatConverter(int.Parse(this.inputFieldWithdrawAmount.text));
+        this.inputFieldWithdrawAmount.placeholder.GetComponent<Text>().text = GlobalUtility.ChipFormatConverter(int.Parse("0" + this.inputFieldWithdrawAmount.text.Replace(".", string.Empty)));
+        this.inputFieldWithdrawAmount.text = GlobalUtility.ChipFormatConverter(int.Parse("0" + this.inputFieldWithdrawAmount.text.Replace(".", string.Empty)));
     }
 
     private void CreateHistory() {

@@ -65,14 +65,15 @@ public class MenuTests
 
             game.Do("click AduQDepositWithdrawSystem.BtnYes");
             Assert.Contains("PLEASE FILL ALL FIELD", game.Screen);
-            game.Do("click AduQDepositWithdrawPopUp.BtnNotificationYes\ntype inputFieldDepositAmount 5x0000\nclick AduQDepositWithdrawSystem.SetDeposit\n"
+            game.Do("click AduQDepositWithdrawPopUp.BtnNotificationYes\ntype inputFieldDepositAmount 5x0000\n"
                 + "click AduQDepositWithdrawSystem.BtnYes");
             game.UntilShown("DEPOSIT REQUEST SENT");
             game.UntilShown("parentDepositHistory/Transaction(Clone)/txtTotal: 50.000");
             Assert.Contains("txtStatus: PENDING", game.Screen);
 
-            game.Do("click AduQDepositWithdrawPopUp.BtnNotificationYes\nclick AduQDepositWithdrawSystem.BtnWithdraw\ntype inputFieldWithdrawAmount 20000\n"
-                + "click AduQDepositWithdrawSystem.BtnYes");
+            game.Do("click AduQDepositWithdrawPopUp.BtnNotificationYes\nclick AduQDepositWithdrawSystem.BtnWithdraw\ntype inputFieldWithdrawAmount 2.0000");
+            Assert.Contains("inputFieldWithdrawAmount: [20.000]", game.Screen);
+            game.Do("click AduQDepositWithdrawSystem.BtnYes");
             game.UntilShown("WITHDRAW REQUEST SENT");
             game.UntilShown("withdraw/txtBalance: 480.000");
             game.UntilShown("parentWithdrawHistory/Transaction(Clone)/txtTotal: 20.000");

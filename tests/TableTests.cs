@@ -7,8 +7,8 @@ using Xunit;
 
 public class TableTests
 {
-    /// <summary>Logs in, joins the zone's table and sits on the seat (from 1) with the minimum buy-in.</summary>
-    static Game Seated(int zone, string table, int seat, bool bandar = false, System.Action beforeSeat = null)
+    /// <summary>Logs in, joins the zone's table and sits on the seat (from 1) with the typed buy-in, else the minimum.</summary>
+    static Game Seated(int zone, string table, int seat, bool bandar = false, System.Action beforeSeat = null, string buyIn = null)
     {
         Game game = new Game();
         game.Login();
@@ -22,6 +22,7 @@ public class TableTests
         game.UntilShown("playerNickname: Bot");
         beforeSeat?.Invoke();
         game.Do("click PlayerSpectator#" + (seat - 1) + ".BtnSeatHere");
+        if (buyIn != null) game.Do("type inputField " + buyIn);
         game.Do(bandar ? "click AduQInGameBuyInBandarPopup.BtnYes" : "click AduQInGameBuyInPopup.BtnYes");
         game.UntilShown("Seat " + seat + "/", 1);
         game.UntilShown("currentPlayer/playerNickname: Budi");
@@ -66,6 +67,15 @@ public class TableTests
         }
     }
 
+    [Fact]
+    public void ATypedBuyInSeatsWithThatAmount()
+    {
+        using (Game game = Seated(0, "AQ-02", 4, false, null, "150000"))
+        {
+            Assert.Equal("150.000", Text("Seat 4/Player Right(Clone)/currentPlayer/playerChip"));
+        }
+    }
+
     [Theory]
     [InlineData(2, "AD-01")]
     [InlineData(3, "SK-01")]
@@ -100,7 +110,7 @@ public class TableTests
             BandarQBetSystem stakes = Game.The<AduQSystem>().popUp.stakesBandar;
             game.Until(() => stakes.gameObject.activeSelf, 40);
             Assert.Equal("1.000", Text("txtCurrent"));
-            game.Do("click BandarQBetSystem.BtnUpdateStakes 1\nclick BandarQBetSystem.UpdateSlider");
+            game.Do("click BandarQBetSystem.BtnUpdateStakes 1");
             Assert.Equal("6.000", Text("txtCurrent"));
             game.Do("click BandarQBetSystem.BtnClear\nclick BandarQBetSystem.BtnUpdateStakes 0\nclick BandarQBetSystem.BtnConfirm");
             game.UntilShown("txtConfirmBet: 2.000");

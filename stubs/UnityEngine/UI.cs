@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events):
 // the components hold their state as plain fields; nothing is drawn. The host reads Text and sets
-// InputField and Toggle the way a user's input would.
+// InputField and Toggle the way a user's input would; Toggle, Slider and InputField tell their
+// listeners as Unity's do.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -52,16 +53,32 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
+        public class SliderEvent : UnityEvent<float> { }
+
         [SerializeField] float m_Value;
         public float minValue = 0f;
         public float maxValue = 1f;
-        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
+        /// <summary>Told when setting value changes it.</summary>
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float clamped = Mathf.Clamp(value, minValue, maxValue);
+                if (m_Value == clamped) return;
+                m_Value = clamped;
+                onValueChanged.Invoke(clamped);
+            }
+        }
     }
 
     public class InputField : Selectable
     {
         public enum ContentType { Standard = 0 }
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+        public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = string.Empty;
         public Graphic placeholder;
@@ -69,6 +86,8 @@ namespace UnityEngine.UI
         public TouchScreenKeyboardType keyboardType;
         /// <summary>Called for every typed character; returning '\0' drops it.</summary>
         public OnValidateInput onValidateInput;
+        /// <summary>Told when the user ends an edit (the host's typing), not when a script sets text.</summary>
+        public SubmitEvent onEndEdit = new SubmitEvent();
         public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
     }
 
@@ -88,7 +107,8 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
+        /// <summary>A listener's exception is logged, as Unity's event system does.</summary>
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) Engine.Run(() => call(arg0), null); }
     }
 }
 
