@@ -36,8 +36,8 @@ public class AduQInGameBuyInBandarPopup : MonoBehaviour
         // Slider range in chips above the minimum; with 10000 chips and a 2000 minimum the slider
         // spans 8000.
         sliderValue = playerTotalChip - tableMinBuyIn;
-        // Starts at the table minimum even when tableMinBuyIn was raised to the dealer buy-in.
-        buyIn = (int)StaticData.selectedTableData.minBuyIn;
+        // Starts at tableMinBuyIn, the dealer buy-in when it was raised.
+        buyIn = (int)tableMinBuyIn;
         //SET DISPLAY
         txtMinBuyIn.TextColor(StaticData.selectedTableData.minBuyIn.ChipFormatConverter(), ExtensionMethods.ColorType.White);
 		txtMinBandar.TextColor(StaticData.selectedTableData.dealerBuyIn.ChipFormatConverter(), ExtensionMethods.ColorType.White);
@@ -95,7 +95,7 @@ public class AduQInGameBuyInBandarPopup : MonoBehaviour
 	{
 		if(string.IsNullOrEmpty(inputField.text))
 		{
-			buyIn = (int)StaticData.selectedTableData.minBuyIn;
+			buyIn = (int)tableMinBuyIn;
 		}
 		else
 		{
@@ -105,12 +105,12 @@ public class AduQInGameBuyInBandarPopup : MonoBehaviour
 		}
 		float sliderResult = 0;
 		//CONDITION
-		if(buyIn >= StaticData.selectedTableData.minBuyIn && buyIn <= (int)playerTotalChip)
+		if(buyIn >= tableMinBuyIn && buyIn <= (int)playerTotalChip)
 		{
-			int temp = buyIn - (int)StaticData.selectedTableData.minBuyIn;
+			int temp = buyIn - (int)tableMinBuyIn;
 			sliderResult = (float)temp / (float)sliderValue;
 		}
-		else if(buyIn < StaticData.selectedTableData.minBuyIn)
+		else if(buyIn < tableMinBuyIn)
 		{
 			sliderResult = 0f;
 		}
@@ -130,7 +130,7 @@ public class AduQInGameBuyInBandarPopup : MonoBehaviour
 	{
 		float result = slider.value * sliderValue;
 		int temp = Mathf.FloorToInt(result);
-		buyIn = (int)StaticData.selectedTableData.minBuyIn + temp;
+		buyIn = (int)tableMinBuyIn + temp;
 		inputField.text = buyIn.ChipFormatConverter();
 	}
 	//BUTTON

@@ -98,13 +98,12 @@ public class AduQLoadingSystem : MonoBehaviour {
         string text = roundedPercentage.ToString() + "/100";
         this.txtPercentage.TextColor(text, ExtensionMethods.ColorType.White);
 
-        // This runs on every FixedUpdate while at 100, and isOkToCheckBar is never cleared, so the
-        // update notice or the scene change is asked for again and again.
+        // At 100 the check runs once: the update notice or the scene change.
         if (roundedPercentage >= 100) {
+            this.isOkToCheckBar = false;
             Debug.Log("Server Version " + StaticData.appVersion);
-            // The versions are compared as strings, one character at a time: "1.10" sorts before
-            // "1.9".
-            if (StaticData.installedAppVersion.CompareTo(StaticData.appVersion) < 0) {
+            // The versions are compared part by part, as numbers: "1.9" is older than "1.10".
+            if (new Version(StaticData.installedAppVersion).CompareTo(new Version(StaticData.appVersion)) < 0) {
                 GlobalSystem.instance.ShowGlobalVersion("NEW VERSION AVAILABLE, PLEASE UPDATE YOUR APPS");
             }
             else {

@@ -32,14 +32,11 @@ public class AduQServerSystem : MonoBehaviour
     void CreateListServer()
     {
 
-        // MOCKUP HARCODED DATA
-        int listServerCount = 10;
+        int listServerCount = StaticData.listServer.Count;
         for (int i = 0; i < listServerCount; i++)
         {
 
-            AduQServerData server = new AduQServerData();
-            server.serverName = "Server " + (i + 1);
-            server.serverID = i;
+            AduQServerData server = StaticData.listServer[i];
 
             GameObject temp = Instantiate(prefabAduQServer) as GameObject;
             temp.transform.ResetTransform(parentAduQServer);

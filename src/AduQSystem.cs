@@ -709,8 +709,7 @@ public class AduQSystem : MonoBehaviour
     #region Emot
 
     public void ShowEffectEmot(int indexFrom, int indexTo, AduQEmotData emot) {
-        // Target seat and emote data stay in fields because FinishEffectEmot uses them after the
-        // flight ends; a second emote before then overwrites them.
+        // A gift's flight carries its own target seat and emote back to FinishEffectEmot.
         toPosition = indexTo;
         emotData = emot;
         GameObject prefab = AssetManager.instance.LoadPrefab(emotData.emotPrefab);
@@ -729,11 +728,11 @@ public class AduQSystem : MonoBehaviour
             //show flying effect
             go.transform.localPosition = listParentPlayer[indexFrom].transform.localPosition;
 
-            go.GetComponent<AnimEffectEmot>().Init(listParentPlayer[toPosition].localPosition);
+            go.GetComponent<AnimEffectEmot>().Init(listParentPlayer[toPosition].localPosition, toPosition, emotData);
         }
     }
 
-    public void FinishEffectEmot() {
+    public void FinishEffectEmot(int toPosition, AduQEmotData emotData) {
         //only on gift
         if (emotData.emotType == EnumData.EmotType.Gift) {
             // A gift shows its sprite on the receiving seat, on the own-player or other-player UI

@@ -20,12 +20,12 @@ public class AnimEffectEmot : MonoBehaviour
         }
     }
 
-    public void Init(Vector3 target)
+    public void Init(Vector3 target, int toPosition, AduQEmotData emot)
     {
         isFlying = true;
         transform.DOLocalMove(target, flyTime).OnComplete(() =>
         {
-            AduQSystem.instance.FinishEffectEmot();
+            AduQSystem.instance.FinishEffectEmot(toPosition, emot);
             DestroySelf();
         });
     }

@@ -663,8 +663,8 @@ public class QQSocketManager : MonoBehaviour
     {
         chosenSeatPosition = seatNumber;
 
-        // The buy-in panel opens only when chips are strictly above the table minimum.
-        if (StaticData.playerData.chip > StaticData.selectedTableData.minBuyIn)
+        // The buy-in panel opens when the chips reach the table minimum.
+        if (StaticData.playerData.chip >= StaticData.selectedTableData.minBuyIn)
         {
             if(StaticData.selectedZoneData.isBandar == false)
             {

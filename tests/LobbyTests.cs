@@ -144,8 +144,8 @@ public class LobbyTests
             game.Login();
             game.Do("scene Server AduQ");
             game.UntilScene("Server AduQ");
-            Assert.Contains("txtServerName: Server 10", game.Screen);
-            game.Do("click AduQServer#2.BtnServer");
+            Assert.Equal(new[] { "Server 1" }, Game.Texts("/txtServerName"));
+            game.Do("click AduQServer#0.BtnServer");
             game.UntilScene("Lobby AduQ");
         }
     }

@@ -21,13 +21,17 @@ public class StartTests
     }
 
     [Fact]
-    public void LoadingShowsTheUpdateNoticeInsteadOfLoginForANewerAppVersion()
+    public void LoadingChecksTheVersionOnceAndShowsTheUpdateNoticeForANewerAppVersion()
     {
-        using (Game game = new Game(new Dictionary<string, string> { ["ADUQ_APP_VERSION"] = "1.1.0" }, false))
+        using (Game game = new Game(new Dictionary<string, string> { ["ADUQ_APP_VERSION"] = "1.10.0" }, false))
         {
+            int checks = 0;
+            UnityEngine.Debug.output = line => checks += line.StartsWith("Server Version") ? 1 : 0;
+            game.FreshStart(false, () => StaticData.installedAppVersion = "1.9.0");
             game.UntilShown("NEW VERSION AVAILABLE", 15);
             game.Player.RunFrames(1);
             Assert.Equal("Loading AduQ", game.Scene);
+            Assert.Equal(1, checks);
         }
     }
 

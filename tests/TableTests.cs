@@ -143,7 +143,8 @@ public class TableTests
 
             game.Do("click AduQPlayer#2.BtnPlayer");
             Assert.Contains("listItem[0].txtPrice: 1000", game.Screen);
-            game.Do("click AduQInGameEmotRoundPopup.BtnItem 0");
+            // An emoticon sent while the gift flies leaves the gift to land.
+            game.Do("click AduQInGameEmotRoundPopup.BtnItem 0\nclick AduQPlayer#2.BtnPlayer\nclick AduQInGameEmotRoundPopup.BtnEmot 0");
             AduQPlayerUI seat = Game.The<AduQSystem>().listPlayer[2].currentPlayerUI;
             game.Until(() => seat.playerItem.enabled);
             Assert.Equal("icon_rose", seat.playerItem.sprite.name);
@@ -154,7 +155,8 @@ public class TableTests
     [Fact]
     public void TheHistoryPopUpListsTheTablesRoundsAndTheHistoryApiFetchesThem()
     {
-        using (Game game = Seated(0, "AQ-01", 3))
+        // Chips of exactly the table minimum are enough to take a seat.
+        using (Game game = Seated(0, "AQ-01", 3, false, () => StaticData.playerData.chip = StaticData.selectedTableData.minBuyIn))
         {
             game.Do("click AduQHUDInGame.BtnHistory");
             Assert.Contains("txtHistoryDetailNumber: SEED3", game.Screen);
