@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -137,11 +138,15 @@ public class StartTests
             game.Until(() => avatar.btnArrowRight.GetComponent<Button>().enabled);
             Assert.Equal(1, avatar.imageAvatar.sprite.texture.width);
 
+            // A picture red on the left half and blue on the right.
+            Texture2D photo = new Texture2D(300, 200);
+            Color[] pixels = new Color[300 * 200];
+            for (int i = 0; i < pixels.Length; i++) pixels[i] = i % 300 < 150 ? new Color(1, 0, 0) : new Color(0, 0, 1);
+            photo.SetPixels(pixels);
             string picture = Path.Combine(Path.GetTempPath(), "aduq-picture.jpg");
-            File.WriteAllBytes(picture, new Texture2D(300, 200).EncodeToJPG());
+            File.WriteAllBytes(picture, photo.EncodeToJPG());
             Environment.SetEnvironmentVariable("PICKER_IMAGE", picture);
             game.Do("click AduQAvatarSystem.BtnEditAvatar");
-            Assert.Equal(150, avatar.imageAvatar.sprite.texture.width);
 
             game.Do("type inputFieldNickname Bob\nclick AduQAvatarSystem.BtnYes");
             Assert.Contains("NICKNAME MUST BE AT LEAST 5 CHARACTERS", game.Screen);
@@ -152,6 +157,13 @@ public class StartTests
             game.UntilScene("Lobby AduQ");
             Assert.Equal("BobMarley", StaticData.playerData.nickName);
             Assert.Contains("/upload/", StaticData.playerData.avatar);
+
+            // The server keeps the picture at half its size, red left and blue right.
+            Texture2D stored = new Texture2D(2, 2);
+            using (HttpClient client = new HttpClient()) Assert.True(stored.LoadImage(client.GetByteArrayAsync(StaticData.playerData.avatar).Result));
+            Assert.Equal(150, stored.width);
+            Color left = stored.GetPixels()[50 * 150 + 20], right = stored.GetPixels()[50 * 150 + 130];
+            Assert.True(left.r > 0.9f && left.b < 0.1f && right.b > 0.9f && right.r < 0.1f);
         }
     }
 }
