@@ -58,11 +58,11 @@ public class TableTests
 
             game.Do("toggle toggleStandUp on");
             game.Until(() => !game.Screen.Contains("currentPlayer/playerNickname"), 30);
+            game.Until(() => StaticData.playerData.chip == 1007000 + change);
             game.Do("click AduQHUDInGame.BtnHistory");
             Assert.Contains("History Detail(Clone)/txtHistoryDetailNumber", game.Screen);
             game.Do("key Escape\nkey Escape\nclick AduQPopUp.BtnYesExit");
             game.UntilScene("Table Selection AduQ");
-            Assert.Equal(1007000 + change, StaticData.playerData.chip);
             Assert.Empty(game.Exceptions);
         }
     }
