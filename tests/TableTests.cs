@@ -146,8 +146,8 @@ public class TableTests
             // An emoticon sent while the gift flies leaves the gift to land.
             game.Do("click AduQInGameEmotRoundPopup.BtnItem 0\nclick AduQPlayer#2.BtnPlayer\nclick AduQInGameEmotRoundPopup.BtnEmot 0");
             AduQPlayerUI seat = Game.The<AduQSystem>().listPlayer[2].currentPlayerUI;
-            game.Until(() => seat.playerItem.enabled);
-            Assert.Equal("icon_rose", seat.playerItem.sprite.name);
+            // The seat's next redraw hides the item again, so the landing is read from its sprite.
+            game.Until(() => seat.playerItem.sprite != null && seat.playerItem.sprite.name == "icon_rose");
             Assert.Empty(game.Exceptions);
         }
     }
