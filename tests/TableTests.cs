@@ -8,9 +8,10 @@ using Xunit;
 public class TableTests
 {
     /// <summary>Logs in, joins the zone's table and sits on the seat (from 1) with the typed buy-in, else the minimum.</summary>
-    static Game Seated(int zone, string table, int seat, bool bandar = false, System.Action beforeSeat = null, string buyIn = null)
+    static Game Seated(int zone, string table, int seat, bool bandar = false, System.Action beforeSeat = null, string buyIn = null,
+        Dictionary<string, string> settings = null)
     {
-        Game game = new Game();
+        Game game = new Game(settings);
         game.Login();
         game.Do("click AduQGame#" + zone + ".BtnGame");
         game.UntilScene("Table Selection AduQ");
@@ -187,7 +188,8 @@ public class TableTests
     [Fact]
     public void ALoginWaitsWhileThePreviousGameIsActive()
     {
-        using (Game game = Seated(0, "AQ-01", 3))
+        // Betting lasts long enough for the app's restart and login to happen while the round runs.
+        using (Game game = Seated(0, "AQ-01", 3, settings: new Dictionary<string, string> { ["ADUQ_BET_TIME"] = "15" }))
         {
             game.UntilShown("txtConfirmBet: 1.000", 30);
             game.FreshStart();
@@ -195,7 +197,7 @@ public class TableTests
             game.UntilShown("txtAnnouncement");
             game.Do("click AduQLoginPopUp.BtnYesAnnouncement");
             game.UntilShown("WAITING FOR PREVIOUS GAME TO COMPLETE");
-            game.UntilScene("Lobby AduQ", 20);
+            game.UntilScene("Lobby AduQ", 30);
         }
     }
 }
