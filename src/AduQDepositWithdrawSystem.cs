@@ -281,8 +281,8 @@ public class AduQDepositWithdrawSystem : MonoBehaviour {
                     int month = int.Parse(this.inputFieldMonth.text);
                     int year = int.Parse(this.inputFieldYear.text);
                     // Only rough ranges are checked here, so 31 February passes.
-                    // SendDepositRequestToServer builds the DateTime inside a try and only logs
-                    // the error. An out-of-range date gives no message to the user.
+                    // SendDepositRequestToServer builds the DateTime inside a try and tells the
+                    // user of a date that has no day.
                     if (day > 0 && day < 32 
                         && month > 0 && month < 13 
                         && year > 1970 && year <= DateTime.Now.Year) {
@@ -290,6 +290,7 @@ public class AduQDepositWithdrawSystem : MonoBehaviour {
                         Debug.Log("DEPOSIT " + this.inputFieldDepositAmount.text);
                         this.SendDepositRequestToServer();
                     }
+                    else { this.ShowPopupNotification("Please Fill A Valid Date"); }
                 }
                 else {
                     this.ShowPopupNotification("Please Fill All Field");
@@ -361,8 +362,8 @@ public class AduQDepositWithdrawSystem : MonoBehaviour {
             depositData.type = EnumData.ShopType.Deposit;
             depositData.transactionTime = depositTime;
             // The '.' separators are removed before parsing, so "1.500.000" is sent as 1500000. A
-            // value above int.MaxValue throws, and the catch below only logs it.
-            depositData.amount = int.Parse(this.inputFieldDepositAmount.text.Replace(".", string.Empty));
+            // value above int.MaxValue reads as 0 and is refused below.
+            int.TryParse(this.inputFieldDepositAmount.text.Replace(".", string.Empty), out depositData.amount);
 
             if (depositData.amount > 0) {
                 TransactionAPI.Instance.SendDepositRequest(depositData, this.DepositCallback);
@@ -374,6 +375,7 @@ public class AduQDepositWithdrawSystem : MonoBehaviour {
         }
         catch (Exception e) {
             Debug.Log("Deposit error " + e.Message);
+            this.ShowPopupNotification("Please Fill A Valid Date");
         }
     }
 
@@ -404,7 +406,7 @@ public class AduQDepositWithdrawSystem : MonoBehaviour {
         TransactionData withdrawData = new TransactionData();
         withdrawData.type = EnumData.ShopType.Withdraw;
         withdrawData.transactionTime = DateTime.Now;
-        withdrawData.amount = int.Parse(this.inputFieldWithdrawAmount.text.Replace(".", string.Empty));
+        int.TryParse(this.inputFieldWithdrawAmount.text.Replace(".", string.Empty), out withdrawData.amount);
 
         if (withdrawData.amount > 0) {
             this.isSendingRequest = true;

@@ -89,8 +89,7 @@ public class AduQLobbySystem : MonoBehaviour {
     public void SetPlayerOnline(int totalPlayer) {
         string text = string.Empty;
         Debug.Log("Total Player Online " + totalPlayer);
-        // Zero and one both use the singular. There is no space before the label, so 5 shows
-        // "5PLAYERS ONLINE".
+        // Zero and one both use the singular; 5 shows "5 PLAYERS ONLINE".
         if (totalPlayer > 1) {
             text = "PLAYERS ONLINE";
         }
@@ -98,7 +97,7 @@ public class AduQLobbySystem : MonoBehaviour {
             text = "PLAYER ONLINE";
         }
 
-        this.txtPlayerOnline.TextColor(totalPlayer.ToString() + text, ExtensionMethods.ColorType.White);
+        this.txtPlayerOnline.TextColor(totalPlayer.ToString() + " " + text, ExtensionMethods.ColorType.White);
     }
 
     // GAME LIST

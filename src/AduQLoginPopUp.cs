@@ -83,6 +83,7 @@ public class AduQLoginPopUp : MonoBehaviour
 
 	public void BtnYesWarning()
 	{
+		AduQLoginSystem.instance.popUpFlag = AduQLoginSystem.PopUpType.NotPopUp;
 		HideWarning();
 	}
 

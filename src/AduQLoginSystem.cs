@@ -383,6 +383,8 @@ public class AduQLoginSystem : MonoBehaviour
 	{
 		if (isError) {
 			Debug.Log ("Unable to get bank info");
+			ShowLoginMenu (true);
+			ShowWarning ("Unable to get bank info");
 		} else {
 
 			if (!string.IsNullOrEmpty (announcementMessage)) {

@@ -128,7 +128,7 @@ public class AduQMailSystem : MonoBehaviour {
 			mailtype = EnumData.MailType.Outbox;
 		}
 
-		if (count > 0) {
+		if (ListMailLocal.Exists (x => x.mailType == mailtype)) {
 
 			mailUnavailable.SetActive (false);
 			mailAvailable.SetActive (true);
@@ -144,7 +144,7 @@ public class AduQMailSystem : MonoBehaviour {
 
 			}
 
-			mailScrollView.Init (count);
+			mailScrollView.Init (listCreatedMail.Count);
 		} else {
 			mailUnavailable.SetActive (true);
 			mailAvailable.SetActive (false);
@@ -287,6 +287,7 @@ public class AduQMailSystem : MonoBehaviour {
 			popup.HideWriteMail ();
 			GetListMail ();
 		} else {
+			popUpFlag = PopUpType.WarningSendMailPopUp;
 			popup.ShowWarningWriteMail ();
 		}
 

@@ -20,19 +20,15 @@ public class CheckSessionAPI : MonoBehaviour
 		}
 	}
 
-	private Action<APIResponse>	responseCallback;
-
 	public void SendRequestToServer(Action<APIResponse> callback, bool checkMail = false)
 	{
-		responseCallback			= callback;
-
 		APIRequest request			= new APIRequest();
 		if(StaticData.playerId != 0){
 			request.formData.AddField("member_id", StaticData.playerId.ToString());
 		}
 		request.formData.AddField("check_mail", (checkMail == false) ? "0" : "1");
 		request.apiName				= "axhCheckSession.php";
-		request.callback			= new CoreAPI.APICallback(VerifyCallback);
+		request.callback			= new CoreAPI.APICallback(response => VerifyCallback(response, callback));
 		request.parser				= new CoreAPI.APIResponseParser(CheckSessionParser);
 		StartCoroutine(CoreAPI.instance.SendRequestToServer(request));
 	}
@@ -53,20 +49,18 @@ public class CheckSessionAPI : MonoBehaviour
 
 	public void VerifySessionToServer(Action<APIResponse> callback)
 	{
-		responseCallback			= callback;
-
 		APIRequest request			= new APIRequest();
 		if(StaticData.playerId != 0){
 			request.formData.AddField("member_id", StaticData.playerId.ToString());
 		}
 		request.formData.AddField("verify_only", "1");
 		request.apiName				= "axhCheckSession.php";
-		request.callback			= new CoreAPI.APICallback(VerifyCallback);
+		request.callback			= new CoreAPI.APICallback(response => VerifyCallback(response, callback));
 		request.parser				= new CoreAPI.APIResponseParser(CheckSessionParser);
 		StartCoroutine(CoreAPI.instance.SendRequestToServer(request));
 	}
 
-	private void VerifyCallback(APIResponse response)
+	private void VerifyCallback(APIResponse response, Action<APIResponse> responseCallback)
 	{
 		if (!response.isError) {
 			AuthenticationAPIResponse authenticationResponse	= (AuthenticationAPIResponse) response;

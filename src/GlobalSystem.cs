@@ -333,7 +333,7 @@ public class GlobalSystem : MonoBehaviour
 
     public void HidePopUpSession()
     {
-        popup.HideReconnecting();
+        popup.HideSession();
     }
 
     /// <summary>

@@ -105,6 +105,8 @@ public class HistoryTransactionSystem : MonoBehaviour
 
         currentPage = 1;
         currentDate = date;
+        // A request still waiting for an earlier date is stopped, so its rows never join this list.
+        HistoryTransactionAPI.Instance.StopAllCoroutines();
         //http request
         HistoryTransactionAPI.Instance.SendRequestToServer(date, currentPage, HistoryTransactionCallback);
     }

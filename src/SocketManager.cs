@@ -85,12 +85,11 @@ public class SocketManager : MonoBehaviour
     {
         Debug.Log("Socket is Closed " + e.data);
         isConnected = false;
+        // A registration belongs to the closed connection, so the next one registers again.
+        isRegistered = false;
 
-        // Registration is reset only when GlobalSystem exists, so a close without it leaves
-        // isRegistered true.
         if (GlobalSystem.instance)
         {
-            isRegistered = false;
             GlobalSystem.instance.DisconnectedFromServer();
         }
     }

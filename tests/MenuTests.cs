@@ -22,6 +22,9 @@ public class MenuTests
             game.UntilScene("Mail AduQ");
             game.Until(() => Game.Texts("Mail(Clone)/txtTitle").Length == 2);
             Assert.Equal(1, game.Screen.Split("unreadStatus/label: NEW").Length - 1);
+            game.Do("click AduQMailSystem.BtnOutbox");
+            Assert.Contains("NO MAIL", game.Screen);
+            game.Do("click AduQMailSystem.BtnInbox");
 
             game.Do("click AduQMail#1.BtnRead");
             Assert.Contains("txtMailContent: Your weekly bonus has arrived.", game.Screen);
@@ -103,8 +106,12 @@ public class MenuTests
             game.Until(() => game.Screen.Split("txtCategory: BONUS").Length - 1 == 7);
             Assert.DoesNotContain("LOAD MORE", game.Screen);
 
-            game.Do("click HistoryTransactionDatePrefab#1.SelectElement");
+            // The day chosen last shows only its own rows, though the day before it answers later.
+            game.PauseServer(true);
+            game.Do("click HistoryTransactionDatePrefab#0.SelectElement\nclick HistoryTransactionDatePrefab#1.SelectElement");
+            game.PauseServer(false);
             game.UntilShown("No Transaction History");
+            game.Player.RunFrames(1);
             Assert.DoesNotContain("txtCategory", game.Screen);
             game.Do("key Escape");
             game.UntilScene("Setting AduQ");

@@ -96,6 +96,16 @@ public class StartTests
             Assert.Contains("inputFieldUserID: [player1]", game.Screen);
             Assert.Contains("inputFieldUserPassword: [secret1]", game.Screen);
             Assert.Empty(game.Exceptions);
+
+            // The server is lost between the login and its bank info (no frame runs while the login's reply
+            // waits, so the bank info is asked only after the server stops): the form comes back with a warning.
+            game.PauseServer(true);
+            game.Do("click AduQLoginSystem.BtnLogin");
+            game.PauseServer(false);
+            System.Threading.Thread.Sleep(2000);
+            game.StopServer();
+            game.UntilShown("Unable to get bank info");
+            Assert.Contains("inputFieldUserID", game.Screen);
         }
     }
 
