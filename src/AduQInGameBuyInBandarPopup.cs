@@ -93,15 +93,15 @@ public class AduQInGameBuyInBandarPopup : MonoBehaviour
 	/// </summary>
 	public void UpdateSlider()
 	{
-		if(string.IsNullOrEmpty(inputField.text))
+		if(string.IsNullOrEmpty(inputField.text.Replace(".", string.Empty)))
 		{
 			buyIn = (int)tableMinBuyIn;
 		}
-		else
+		else if(!int.TryParse(inputField.text.Replace(".", string.Empty), out buyIn))
 		{
 			// Dots are removed before parsing so "1.000" reads as 1000; a value beyond int range
-			// throws.
-			buyIn = int.Parse(inputField.text.Replace(".", string.Empty));
+			// is above any balance.
+			buyIn = int.MaxValue;
 		}
 		float sliderResult = 0;
 		//CONDITION

@@ -86,14 +86,15 @@ public class AduQInGameBuyInPopup : MonoBehaviour
 	/// </summary>
 	public void UpdateSlider()
 	{
-		if(string.IsNullOrEmpty(inputField.text))
+		if(string.IsNullOrEmpty(inputField.text.Replace(".", string.Empty)))
 		{
 			buyIn = (int)StaticData.selectedTableData.minBuyIn;
 		}
-		else
+		else if(!int.TryParse(inputField.text.Replace(".", string.Empty), out buyIn))
 		{
-			// Removes the thousands dots before parsing; non-numeric leftovers or overflow throw.
-			buyIn = int.Parse(inputField.text.Replace(".", string.Empty));
+			// Removes the thousands dots before parsing; a value beyond int range is above any
+			// balance.
+			buyIn = int.MaxValue;
 		}
 		float sliderResult = 0;
 		//CONDITION

@@ -440,9 +440,10 @@ public class AduQPopUp : MonoBehaviour
     void BtnEmot(AduQEmotData emot, QQPlayerData player)
     {
         QQSocketManager.instance.SendEmoticon(StaticData.playerId, player.id, emot.emotID, (int)emot.emotType);
-        HideEmotRound();
-        // Closes both emote menus, because the emote may have been picked from either one.
+        // Closes both emote menus, because the emote may have been picked from either one; the
+        // round menu last, as it leaves no emote pop-up flagged.
         HideEmotRectangle();
+        HideEmotRound();
     }
 
     void BtnMore()

@@ -189,6 +189,14 @@ public class AduQSystem : MonoBehaviour
             {
                 HideBuyIn(true);
             }
+            else if (popUpFlag == PopUpType.BuyInWarningPopUp)
+            {
+                HideBuyInWarning();
+            }
+            else if (popUpFlag == PopUpType.BuyInBandarWarningPopUp)
+            {
+                HideBuyInWarning(true);
+            }
             else if (popUpFlag == PopUpType.HistoryPopUp)
             {
                 HideHistory();
@@ -515,9 +523,7 @@ public class AduQSystem : MonoBehaviour
 
     public void DisableAllPlayerCurrentBet()
     {
-        // Assumes at least ten seats; with fewer parents in listParentPlayer this throws an index
-        // error.
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < listPlayer.Count; i++)
         {
             listPlayer[i].DisableCurrentBet();
         }

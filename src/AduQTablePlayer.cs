@@ -28,7 +28,8 @@ public class AduQTablePlayer : MonoBehaviour
             playerAvailable.SetActive(true);
             playerNoAvailable.SetActive(false);
             // The avatar arrives through a callback, so the picture shows the previous sprite
-            // until the load finishes.
+            // until the load finishes. A load for the slot's earlier player is stopped first.
+            StopAllCoroutines();
             StartCoroutine(CoreAPI.instance.LoadImage(tablePlayerData.urlPlayerProfilePicture, SetProfilePicture));
 
             txtPlayerName.TextColor(tablePlayerData.playerName, ExtensionMethods.ColorType.Orange);

@@ -127,8 +127,9 @@ public class BandarQBetSystem : MonoBehaviour
 
 		Debug.Log ("Update Slider Value " + value);
 
-		// Moves the slider back onto the snapped value so the handle matches the displayed stake.
-		sliderStakes.value = (value - StaticData.selectedTableData.blind) * 1f / sliderValue;
+		// Moves the slider back onto the snapped value so the handle matches the displayed stake. A
+		// table whose maxBlind equals its blind has no range, so the slider stays at 0.
+		sliderStakes.value = (sliderValue > 0) ? (value - StaticData.selectedTableData.blind) * 1f / sliderValue : 0;
 
 		txtCurrent.TextColor (GlobalUtility.ChipFormatConverter (value), ExtensionMethods.ColorType.White);
 	}
@@ -137,7 +138,7 @@ public class BandarQBetSystem : MonoBehaviour
 	{
 		InitSliderValue ();
 
-		sliderStakes.value = (stake - StaticData.selectedTableData.blind) * 1f / sliderValue;
+		sliderStakes.value = (sliderValue > 0) ? (stake - StaticData.selectedTableData.blind) * 1f / sliderValue : 0;
 
 		Debug.Log ("Stake | value : " + stake + " | " + sliderStakes.value);
 

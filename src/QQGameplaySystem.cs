@@ -302,12 +302,12 @@ public class QQGameplaySystem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The pot label is refreshed only on the call that brings the counter to exactly zero.
-	/// UpdateGameState resets the counter to zero.
+	/// The pot label is refreshed once the counter is down to zero. UpdateGameState resets the
+	/// counter to zero, so a chip landing after that takes it below zero and still refreshes it.
 	/// </summary>
 	public void AnimationBetting(){
 		animationBettingCounter--;
-		if(animationBettingCounter == 0){
+		if(animationBettingCounter <= 0){
 			AduQSystem.instance.UpdateTablePot(tablePot);
 		}
 	}

@@ -134,6 +134,20 @@ public class TableTests
     }
 
     [Fact]
+    public void ABandarTableWhoseMaximumStakeIsItsBlindBetsTheBlind()
+    {
+        using (Game game = Seated(1, "BQ-03", 4, true))
+        {
+            BandarQBetSystem stakes = Game.The<AduQSystem>().popUp.stakesBandar;
+            game.Until(() => stakes.gameObject.activeSelf, 40);
+            game.Do("click BandarQBetSystem.BtnUpdateStakes 1");
+            Assert.Equal("1.000", Text("txtCurrent"));
+            game.Do("click BandarQBetSystem.BtnConfirm");
+            game.UntilShown("txtConfirmBet: 1.000");
+        }
+    }
+
+    [Fact]
     public void ChatShowsInTheSendersBubbleAndAGiftFliesToTheSeat()
     {
         using (Game game = Seated(0, "AQ-01", 3))

@@ -686,6 +686,7 @@ addTable(bandarq, 'BQ-01', { blind: 1000, maxBlind: 10000, minBuyIn: 20000, deal
 addTable(bandarq, 'BQ-02', { blind: 10000, maxBlind: 100000, minBuyIn: 200000, dealerRatio: 20 }, 8);
 addTable(dadu, 'AD-01', { blind: 1000, minBuyIn: 20000 }, 2);
 addTable(sakong, 'SK-01', { blind: 1000, minBuyIn: 20000 }, 2);
+addTable(bandarq, 'BQ-03', { blind: 1000, minBuyIn: 20000, dealerRatio: 20 }, 3, true);
 // A few past rounds for every table that can play.
 for (const t of tables.values()) {
   for (let i = 0; i < 3 && canStart(t); i++) {
