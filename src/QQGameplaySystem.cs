@@ -209,8 +209,8 @@ public class QQGameplaySystem : MonoBehaviour {
 
 
 
-		// Table states are compared as ints, so this branch depends on the enum's declared order.
-		if((int)gameData.tableState >= 2 && (int)gameData.tableState < 5){
+		// Table states are compared by value, so this branch depends on the enum's declared order.
+		if(gameData.tableState >= EnumData.TableState.EndBetting && gameData.tableState < EnumData.TableState.Play){
 			//Restate
 			for(int i=0; i<AduQSystem.instance.listParentPlayer.Count; i++){ 
 				int seatPosition = i + 1;
@@ -228,7 +228,7 @@ public class QQGameplaySystem : MonoBehaviour {
 			AduQSystem.instance.SetResetCard();
 		}
 
-		if((int)gameData.tableState >= 1 && (int)gameData.tableState < 4){
+		if(gameData.tableState >= EnumData.TableState.Wait && gameData.tableState < EnumData.TableState.DealingCardEnd){
 			//Restate
 			for(int i=0; i<listDataPlayer.Count; i++){
 				int seatPosition = listDataPlayer[i].seatNumber;
@@ -260,7 +260,7 @@ public class QQGameplaySystem : MonoBehaviour {
 		}
 
 		//Hide card
-		if((int)gameData.tableState >= 5){
+		if(gameData.tableState >= EnumData.TableState.Play){
 			AduQSystem.instance.SetResetCard();
 			HideCardBlur();
 		}

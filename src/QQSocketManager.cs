@@ -475,7 +475,7 @@ public class QQSocketManager : MonoBehaviour
         qqGameplay.UpdateTableState(gameData, gameState);
         // The game counts as running only while the table state lies in the range from Wait up to,
         // but not including, Play.
-        if ((int)gameData.tableState >= (int)EnumData.TableState.Wait && (int)gameData.tableState < (int)EnumData.TableState.Play)
+        if (gameData.tableState >= EnumData.TableState.Wait && gameData.tableState < EnumData.TableState.Play)
         {
             isGameRunning = true;
         }
@@ -884,7 +884,7 @@ public class QQSocketManager : MonoBehaviour
         GlobalSystem.instance.HidePopUpOverlay();
 
         qqGameplay.UpdateTableState(gameData, gameState);
-        if ((int)gameData.tableState >= (int)EnumData.TableState.Wait && (int)gameData.tableState < (int)EnumData.TableState.Play)
+        if (gameData.tableState >= EnumData.TableState.Wait && gameData.tableState < EnumData.TableState.Play)
         {
             isGameRunning = true;
         }
