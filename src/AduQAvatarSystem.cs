@@ -116,8 +116,7 @@ public class AduQAvatarSystem : MonoBehaviour {
 	/// </summary>
 	void OnImageLoad(string imgPath, Texture2D tex) {
 		Debug.Log ("Image Location : "+imgPath);
-		Texture2D imageTexture = tex;
-		Texture2D imageResize = ImageUtility.ChangeTextureFormat(imageTexture, TextureFormat.RGB24);
+		Texture2D imageResize = ImageUtility.ChangeTextureFormat(tex, TextureFormat.RGB24);
 		Texture2D imageCrop = ImageUtility.ScaleTexture(imageResize, imageResize.width/2, imageResize.height/2);
 		Sprite spriteTest = Sprite.Create(imageCrop, new Rect(0.0f, 0.0f, imageCrop.width, imageCrop.height), new Vector2(0.5f, 0.5f));
 		if(spriteTest != null) {

@@ -32,7 +32,7 @@ public class AduQInGameBuyInPopup : MonoBehaviour
 		
 		// Slider range in chips: 10000 chips and a 2000 minimum give 8000.
 		sliderValue = playerTotalChip - tableMinBuyIn;
-		buyIn = (int)StaticData.selectedTableData.minBuyIn;
+		buyIn = StaticData.selectedTableData.minBuyIn;
 		//SET DISPLAY
 		txtMinBuyIn.TextColor(StaticData.selectedTableData.minBuyIn.ChipFormatConverter(), ExtensionMethods.ColorType.White);
 		txtWarning.TextColor(msg, ExtensionMethods.ColorType.Red);
@@ -88,7 +88,7 @@ public class AduQInGameBuyInPopup : MonoBehaviour
 	{
 		if(string.IsNullOrEmpty(inputField.text.Replace(".", string.Empty)))
 		{
-			buyIn = (int)StaticData.selectedTableData.minBuyIn;
+			buyIn = StaticData.selectedTableData.minBuyIn;
 		}
 		else if(!int.TryParse(inputField.text.Replace(".", string.Empty), out buyIn))
 		{
@@ -100,7 +100,7 @@ public class AduQInGameBuyInPopup : MonoBehaviour
 		//CONDITION
 		if(buyIn >= StaticData.selectedTableData.minBuyIn && buyIn <= (int)playerTotalChip)
 		{
-			int temp = buyIn - (int)StaticData.selectedTableData.minBuyIn;
+			int temp = buyIn - StaticData.selectedTableData.minBuyIn;
 			sliderResult = (float)temp / (float)sliderValue;
 		}
 		else if(buyIn < StaticData.selectedTableData.minBuyIn)
@@ -122,7 +122,7 @@ public class AduQInGameBuyInPopup : MonoBehaviour
 	{
 		float result = slider.value * sliderValue;
 		int temp = Mathf.FloorToInt(result);
-		buyIn = (int)StaticData.selectedTableData.minBuyIn + temp;
+		buyIn = StaticData.selectedTableData.minBuyIn + temp;
 		inputField.text = buyIn.ChipFormatConverter();
 	}
 	//BUTTON

@@ -84,10 +84,7 @@ public class AduQLoadingSystem : MonoBehaviour {
     }
 
     private void CheckCurrentPercentage() {
-        float x;
-
-        Vector2 tempVect = this.rectLoadingBar.anchoredPosition;
-        x = tempVect.x;
+        float x = this.rectLoadingBar.anchoredPosition.x;
 
         float percentage;
         // The bar starts one full width to the left, at x = -width. With a width of 400, x = -200

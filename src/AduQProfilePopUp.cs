@@ -107,8 +107,7 @@ public class AduQProfilePopUp : MonoBehaviour
         Debug.Log("Image Location : " + imgPath);
 
         //load android image straight to UI element
-        Texture2D t = tex;
-        Texture2D newTex = ImageUtility.ChangeTextureFormat(t, TextureFormat.ARGB32);
+        Texture2D newTex = ImageUtility.ChangeTextureFormat(tex, TextureFormat.ARGB32);
         // Halved in width and height before it becomes a sprite, e.g. 800x600 becomes 400x300.
         Texture2D scaledTex = ImageUtility.ScaleTexture(newTex, newTex.width / 2, newTex.height / 2);
 

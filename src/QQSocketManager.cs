@@ -228,9 +228,7 @@ public class QQSocketManager : MonoBehaviour
 
     private string GetGameId(Dictionary<string, object> jsonData, string gameIdTag)
     {
-        string gameId = GLXJSONUtility.GetString(jsonData, gameIdTag);
-
-        return gameId;
+        return GLXJSONUtility.GetString(jsonData, gameIdTag);
     }
 
     private void SaveGameId(Dictionary<string, object> jsonData, string gameIdTag = "gameId")

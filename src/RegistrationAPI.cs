@@ -44,9 +44,7 @@ public class RegistrationAPI : MonoBehaviour
 
 		req.apiName = "axhRegisterBankAccount.php";
 
-		// bankId is already a string, so the call is a no-op conversion; a null bankId throws
-		// here.
-		req.formData.AddField("bankId", bankId.ToString());
+		req.formData.AddField("bankId", bankId);
 		req.formData.AddField("bankName", bankName);
 		req.formData.AddField("accountHolderName", accountHolderName);
 		req.formData.AddField("accountNumber", accountNumber);
