@@ -118,9 +118,9 @@ public class AduQAvatarSystem : MonoBehaviour {
 		Debug.Log ("Image Location : "+imgPath);
 		Texture2D imageResize = ImageUtility.ChangeTextureFormat(tex, TextureFormat.RGB24);
 		Texture2D imageCrop = ImageUtility.ScaleTexture(imageResize, imageResize.width/2, imageResize.height/2);
-		Sprite spriteTest = Sprite.Create(imageCrop, new Rect(0.0f, 0.0f, imageCrop.width, imageCrop.height), new Vector2(0.5f, 0.5f));
-		if(spriteTest != null) {
-			imageAvatar.sprite = spriteTest;
+		Sprite spriteAvatar = Sprite.Create(imageCrop, new Rect(0.0f, 0.0f, imageCrop.width, imageCrop.height), new Vector2(0.5f, 0.5f));
+		if(spriteAvatar != null) {
+			imageAvatar.sprite = spriteAvatar;
 			// A non-default avatar makes the upload include the current sprite as a JPEG.
 			isDefault = false;
 		}

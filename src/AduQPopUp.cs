@@ -299,17 +299,17 @@ public class AduQPopUp : MonoBehaviour
             isHelpInit = true;
             helpScrollNavigator.Init(100);
 
-            EventTrigger eventTrigger = buttonUp.AddComponent<EventTrigger>();
+            EventTrigger eventTriggerUp = buttonUp.AddComponent<EventTrigger>();
             // Holding a button scrolls the help text; releasing it or moving the pointer off the
             // button stops the scroll.
-            EventTriggerSetup.AddEventTrigger(eventTrigger, helpScrollNavigator.MoveUp, EventTriggerType.PointerDown);
-            EventTriggerSetup.AddEventTrigger(eventTrigger, helpScrollNavigator.StopMovement, EventTriggerType.PointerUp);
-            EventTriggerSetup.AddEventTrigger(eventTrigger, helpScrollNavigator.StopMovement, EventTriggerType.PointerExit);
+            EventTriggerSetup.AddEventTrigger(eventTriggerUp, helpScrollNavigator.MoveUp, EventTriggerType.PointerDown);
+            EventTriggerSetup.AddEventTrigger(eventTriggerUp, helpScrollNavigator.StopMovement, EventTriggerType.PointerUp);
+            EventTriggerSetup.AddEventTrigger(eventTriggerUp, helpScrollNavigator.StopMovement, EventTriggerType.PointerExit);
 
-            EventTrigger eventTrigger2 = buttonDown.AddComponent<EventTrigger>();
-            EventTriggerSetup.AddEventTrigger(eventTrigger2, helpScrollNavigator.MoveDown, EventTriggerType.PointerDown);
-            EventTriggerSetup.AddEventTrigger(eventTrigger2, helpScrollNavigator.StopMovement, EventTriggerType.PointerUp);
-            EventTriggerSetup.AddEventTrigger(eventTrigger2, helpScrollNavigator.StopMovement, EventTriggerType.PointerExit);
+            EventTrigger eventTriggerDown = buttonDown.AddComponent<EventTrigger>();
+            EventTriggerSetup.AddEventTrigger(eventTriggerDown, helpScrollNavigator.MoveDown, EventTriggerType.PointerDown);
+            EventTriggerSetup.AddEventTrigger(eventTriggerDown, helpScrollNavigator.StopMovement, EventTriggerType.PointerUp);
+            EventTriggerSetup.AddEventTrigger(eventTriggerDown, helpScrollNavigator.StopMovement, EventTriggerType.PointerExit);
         }
     }
 
@@ -470,8 +470,8 @@ public class AduQPopUp : MonoBehaviour
 
     IEnumerator LoadSprite(string path)
     {
-        string pic2 = "file:///" + path;
-        WWW www = new WWW(pic2);
+        string fileUrl = "file:///" + path;
+        WWW www = new WWW(fileUrl);
 
         yield return www;
 
