@@ -1,4 +1,4 @@
-// Jobs 6, 7 and 18: lobby and events, table selection and joining, the server list.
+// Lobby and events, table selection and joining, the server list.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Jobs 12-17: mail, deposit and withdraw, transaction history, settings, profile, disconnect.
+// Mail, deposit and withdraw, transaction history, settings, profile, disconnect.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

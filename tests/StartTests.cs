@@ -1,4 +1,4 @@
-// Jobs 1-5: loading, agent code, login, registration, avatar.
+// Loading, agent code, login, registration, avatar.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 8-11: the table games (AduQ, Adu Dadu, SaKong, Bandar), chat and emoticons, game history.
+// The table games (AduQ, Adu Dadu, SaKong, Bandar), chat and emoticons, game history.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
