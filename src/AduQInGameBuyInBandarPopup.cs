@@ -93,14 +93,15 @@ public class AduQInGameBuyInBandarPopup : MonoBehaviour
 	/// </summary>
 	public void UpdateSlider()
 	{
-		if(string.IsNullOrEmpty(inputField.text.Replace(".", string.Empty)))
+		// Dots are removed before parsing so "1.000" reads as 1000; a value beyond int range
+		// is above any balance.
+		string digits = inputField.text.Replace(".", string.Empty);
+		if(string.IsNullOrEmpty(digits))
 		{
 			buyIn = (int)tableMinBuyIn;
 		}
-		else if(!int.TryParse(inputField.text.Replace(".", string.Empty), out buyIn))
+		else if(!int.TryParse(digits, out buyIn))
 		{
-			// Dots are removed before parsing so "1.000" reads as 1000; a value beyond int range
-			// is above any balance.
 			buyIn = int.MaxValue;
 		}
 		float sliderResult = 0;

@@ -86,14 +86,15 @@ public class AduQInGameBuyInPopup : MonoBehaviour
 	/// </summary>
 	public void UpdateSlider()
 	{
-		if(string.IsNullOrEmpty(inputField.text.Replace(".", string.Empty)))
+		// Removes the thousands dots before parsing; a value beyond int range is above any
+		// balance.
+		string digits = inputField.text.Replace(".", string.Empty);
+		if(string.IsNullOrEmpty(digits))
 		{
 			buyIn = StaticData.selectedTableData.minBuyIn;
 		}
-		else if(!int.TryParse(inputField.text.Replace(".", string.Empty), out buyIn))
+		else if(!int.TryParse(digits, out buyIn))
 		{
-			// Removes the thousands dots before parsing; a value beyond int range is above any
-			// balance.
 			buyIn = int.MaxValue;
 		}
 		float sliderResult = 0;
